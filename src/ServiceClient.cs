@@ -12,7 +12,7 @@ using DataSyncCommon;
 
 namespace DataSyncInternalClient
 {
-    public class ServiceClient : ClientBase<IInternalService>
+    public class ServiceClient : DuplexClientBase<IInternalService>
     {
         private string serviceName;
 
@@ -44,7 +44,7 @@ namespace DataSyncInternalClient
         }
 
         public ServiceClient(Binding binding, EndpointAddress address)
-            : base(binding, address)
+            : base(new InstanceContext(new CallbackHandler()), binding, address)
         {
 
         }
