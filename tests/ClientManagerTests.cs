@@ -1,9 +1,12 @@
 using DataSyncContracts.DataContracts;
 using DataSyncErrorInfo;
 using DataSyncInternalClient;
+using DataSyncServer;
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.ServiceModel;
+using System.Threading;
 using Xunit;
 
 namespace DataSyncInternalClient.Tests
@@ -21,6 +24,24 @@ namespace DataSyncInternalClient.Tests
             int length = File.Exists(path) ? File.ReadAllText(path).Length : 0;
             action();
             return File.ReadAllText(path).Substring(length);
+        }
+
+        private static void WaitFor(Func<bool> condition, int seconds)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition() && DateTime.Now < end)
+            {
+                Thread.Sleep(200);
+            }
+            Assert.True(condition());
+        }
+
+        private static ServiceHost Link(string address)
+        {
+            ServiceHost host = InternalService.Open(address);
+            ClientManager.GetClients(new List<string> { address });
+            WaitFor(() => ClientManager.Clients[0].LinkState, 25);
+            return host;
         }
 
         [Fact]
@@ -53,6 +74,42 @@ namespace DataSyncInternalClient.Tests
             Assert.False(client.LinkState);
             Assert.Contains(SysRunMessage.Remote_Link_Error + "(SendDataBool:)", log);
             ClientManager.GetClients(null);
+        }
+
+        [Fact]
+        public void HeartbeatReplacesFailedClientThenLinks()
+        {
+            string address = "net.tcp://localhost:8735/DataSync";
+            ClientManager.GetClients(new List<string> { address });
+            ServiceClient first = ClientManager.Clients[0];
+            WaitFor(() => ClientManager.Clients[0] != first, 25);
+            InternalService.Open(address);
+            WaitFor(() => ClientManager.Clients[0].LinkState, 35);
+        }
+
+        [Fact]
+        public void SentDataComesBackAsResult()
+        {
+            Link("net.tcp://localhost:8736/DataSync");
+            ServiceClient client = ClientManager.Clients[0];
+            string result = null;
+            ((CallbackHandler)client.InnerDuplexChannel.CallbackInstance.GetServiceInstance()).severMessageEvent += r => result = r.Result;
+            Assert.True(client.SendDataBool(new ClientToServerData { Data = "hello" }));
+            WaitFor(() => result != null, 10);
+            Assert.Contains("hello", result);
+        }
+
+        [Fact]
+        public void HeartbeatLogsLostLink()
+        {
+            ServiceHost host = Link("net.tcp://localhost:8737/DataSync");
+            ServiceClient client = ClientManager.Clients[0];
+            string log = NewLog(() =>
+            {
+                host.Close();
+                WaitFor(() => !client.LinkState, 100);
+            });
+            Assert.Contains(SysRunMessage.Remote_Link_Error, log);
         }
     }
 }
