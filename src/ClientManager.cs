@@ -4,6 +4,7 @@ using DataSyncErrorInfo;
 using DataSyncInfoLog;
 using System;
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
@@ -44,6 +45,7 @@ namespace DataSyncInternalClient
             heardTime.Start();
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)]
         static void heardTime_Elapsed(object sender, ElapsedEventArgs e)
         {
             if (Clients == null)
@@ -69,6 +71,10 @@ namespace DataSyncInternalClient
                         LogHelper.Write(LogType.Error, SysRunMessage.Remote_Link_Error + ex.Message);
                     }
                     Clients[i].LinkState = false;
+                    if (Clients[i].State != CommunicationState.Created)
+                    {
+                        Clients[i].Abort();
+                    }
                     Clients[i] = AddOneClient(Clients[i].linkServiceName);
                 }
             }
@@ -80,6 +86,7 @@ namespace DataSyncInternalClient
         /// 通过IP 集合获取远程服务
         /// </summary>
         /// <param name="ips"></param>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static void GetClients(List<string> ips)
         {
             if (ips == null)
@@ -95,7 +102,10 @@ namespace DataSyncInternalClient
                 for (int i = 0; i < ips.Count; i++)
                 {
                     ServiceClient client = AddOneClient(ips[i]);
-                    Clients.Add(client);
+                    if (client != null)
+                    {
+                        Clients.Add(client);
+                    }
 
                 }
                 return;
@@ -116,6 +126,10 @@ namespace DataSyncInternalClient
                 }
                 if (result == false)
                 {
+                    if (Clients[i].State != CommunicationState.Created)
+                    {
+                        Clients[i].Abort();
+                    }
                     Clients.RemoveAt(i);
                     i--;
                 }
@@ -138,7 +152,10 @@ namespace DataSyncInternalClient
                 if (result == false)
                 {
                     ServiceClient client = AddOneClient(ips[i]);
-                    Clients.Add(client);
+                    if (client != null)
+                    {
+                        Clients.Add(client);
+                    }
                 }
             }
 

@@ -58,6 +58,9 @@ namespace DataSyncInternalClient.Tests
             Assert.Equal(new[] { a, NoServer }, ClientManager.Clients.ConvertAll(c => c.linkServiceName));
             Assert.Same(first, ClientManager.Clients[0]);
 
+            ClientManager.GetClients(new List<string> { a, "malformed" });
+            Assert.Equal(new[] { a }, ClientManager.Clients.ConvertAll(c => c.linkServiceName));
+
             ClientManager.GetClients(null);
             Assert.Empty(ClientManager.Clients);
         }
