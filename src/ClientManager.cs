@@ -16,7 +16,7 @@ namespace DataSyncInternalClient
     {
 
 
-        private static Timer heardTime = new Timer();
+        private static Timer heartTimer = new Timer();
 
 
         private static List<ServiceClient> clients = new List<ServiceClient>();
@@ -40,13 +40,13 @@ namespace DataSyncInternalClient
         /// </summary>
         public static void InitTimer()
         {
-            heardTime.Elapsed += new ElapsedEventHandler(heardTime_Elapsed);
-            heardTime.Interval = 10 * 1000;
-            heardTime.Start();
+            heartTimer.Elapsed += new ElapsedEventHandler(heartTimer_Elapsed);
+            heartTimer.Interval = 10 * 1000;
+            heartTimer.Start();
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        static void heardTime_Elapsed(object sender, ElapsedEventArgs e)
+        static void heartTimer_Elapsed(object sender, ElapsedEventArgs e)
         {
             if (Clients == null)
             {
@@ -55,7 +55,7 @@ namespace DataSyncInternalClient
             }
 
 
-            heardTime.Stop();
+            heartTimer.Stop();
             for (int i = 0; i < Clients.Count; i++)
             {
                 try
@@ -78,7 +78,7 @@ namespace DataSyncInternalClient
                     Clients[i] = AddOneClient(Clients[i].linkServiceName);
                 }
             }
-            heardTime.Start();
+            heartTimer.Start();
         }
 
 
